@@ -87,6 +87,10 @@ namespace System.Activities
         public VariableModifiers Modifiers { get; set; }
 
         internal abstract object CreateLocation();
+
+        internal abstract object Get(ActivityContext context);
+
+        internal abstract void Set(ActivityContext context, object value);
     }
 
     public sealed class Variable<T> : Variable
@@ -94,6 +98,16 @@ namespace System.Activities
         internal override object CreateLocation()
         {
             return new Location<T>();
+        }
+
+        internal override object Get(ActivityContext context)
+        {
+            return context.GetValue<T>(this);
+        }
+
+        internal override void Set(ActivityContext context, object value)
+        {
+            context.GetLocation<T>(this).Value = (T)value;
         }
     }
 
@@ -167,12 +181,11 @@ namespace System.Activities
                 object value;
                 if (inputs.TryGetValue(argument.Name, out value))
                 {
-                    var location = context.Locations[argument];
-                    location.GetType().GetProperty("Value").SetValue(location, value);
+                    argument.Set(context, value);
                 }
             }
             workflow.Execute(context);
-            return outArguments.ToDictionary(argument => argument.Name, argument => context.Locations[argument].GetType().GetProperty("Value").GetValue(context.Locations[argument]));
+            return outArguments.ToDictionary(argument => argument.Name, argument => argument.Get(context));
         }
     }
 }
